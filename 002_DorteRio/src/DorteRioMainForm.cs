@@ -135,6 +135,37 @@ namespace DorteRio
             // The InitializeComponent() call is required for Windows Forms designer support.
             //
             InitializeComponent();
+
+            methods.Add(new MMImageCropMethod(methods, "Truncate", CropMethod.trunc_method));
+            methods.Add(new MMImageCropMethod(methods, "Expand with bars", CropMethod.expand_method));
+            ratios.Add(new MMImageRatio(ratios, 3, 2, "Photo", RatioMode.ratio_3_2));
+            ratios.Add(new IconRatio(ratios, "Icon"));
+            ratios.Add(new CurrentDesktopRatio(ratios, "Desktop"));
+            ratios.Add(new TotalDesktopRatio(ratios, "All desktops"));
+            ratios.Add(new CustomRatio(ratios, "Custom ratio"));
+            ratios.Add(new CustomResolution(ratios, "Custom resolution"));
+            methods.CreateRadioButtons(cropMethodGroupBox, 10, 16);
+            ratios.CreateRadioButtons(ratioGroupBox, 10, 16);
+            methods.CreateMenuItems(cropMethodMenuItem);
+            ratios.CreateMenuItems(ratioMenuItem);
+            methods.Changed += new EventHandler(ResetSelections);
+            ratios.Changed += new EventHandler(ResetSelections);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            AddInfoMessage(Translate(APPLICATION_STARTED), null);
+            if (LoadSettnigs())
+            {
+                AddInfoMessage(Translate(PREVIOUS_SETTNGS_SUCCESSFULLY_RESTORED), null);
+            }
+        }
+
+        protected override void UpdateControls(object sender, EventArgs e)
+        {
+            base.UpdateControls(sender, e);
+            Photo3x2UpdateControls(sender, e);
         }
 
 
@@ -504,7 +535,7 @@ namespace DorteRio
         /// </summary>
         public void SetDefaultOutputFormat(string loadedFileName, SaveFileDialog saveDialog)
         {
-            saveDialog.Filter = Formats.GetFileDialogFilter(MMFileOperationSupported.foSave);
+            saveDialog.Filter = Formats.GetFileDialogFilter(MMFileOperationSupported.operation_Save);
             this.SaveDialog.OverwritePrompt = true;
             this.SaveDialog.AddExtension = true;
 
@@ -1204,7 +1235,7 @@ namespace DorteRio
             {
                 try
                 {
-                    MMForm.OpenFileDialog.Filter = Formats.GetFileDialogFilter(MMFileOperationSupported.foLoad);
+                    MMForm.OpenFileDialog.Filter = Formats.GetFileDialogFilter(MMFileOperationSupported.operation_Open);
                     MMForm.OpenFileDialog.Title = Translate(PLEASE_SELECT_PICTURES_TO_LOAD);
                     MMForm.OpenFileDialog.CheckFileExists = true;
                     MMForm.OpenFileDialog.CheckPathExists = true;
@@ -1411,7 +1442,7 @@ namespace DorteRio
                         return;
                 }
 
-                SaveDialog.Filter = Formats.GetFileDialogFilter(MMFileOperationSupported.foSave);
+                SaveDialog.Filter = Formats.GetFileDialogFilter(MMFileOperationSupported.operation_Save);
                 SaveDialog.OverwritePrompt = true;
                 SaveDialog.AddExtension = true;
 
