@@ -203,7 +203,7 @@ namespace DorteRio
                         if (filesInCurrentDirectory == null && !bPastedFromClipboard)
                         {
                             int index = PrepareFileQueue("");
-                            if (index > 0)
+                            if (index >= 0)
                             {
                                 // PrepareFileQueue returns a 0-based index, while the spinner is
                                 // 1-based.

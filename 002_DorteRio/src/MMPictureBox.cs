@@ -783,14 +783,16 @@ namespace DorteRio
                     if (currentRotation != System.Drawing.RotateFlipType.RotateNoneFlipNone)
                         OriginalBitmap.RotateFlip(currentRotation);
                     if (mirrored)
-                        OriginalBitmap.RotateFlip(RotateFlipType.RotateNoneFlipX);
+                        FlipHorizontally(OriginalBitmap);
                     gr.DrawImage(OriginalBitmap, targetRect,
                              sourceRect, GraphicsUnit.Pixel);
                 }
                 finally
                 {
-                    // Each rotation is undone by its complement: 90 by 270, 180 by 180, 270 by 90.
-                    // The mirror flip undoes itself, so it is applied once more.
+                    // The flip was applied last, so it is undone first; it undoes itself. Then each
+                    // rotation is undone by its complement: 90 by 270, 180 by 180, 270 by 90.
+                    if (mirrored)
+                        FlipHorizontally(OriginalBitmap);
                     if (currentRotation == System.Drawing.RotateFlipType.Rotate90FlipNone)
                         OriginalBitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
                     else
@@ -799,8 +801,6 @@ namespace DorteRio
                         else
                             if (currentRotation == System.Drawing.RotateFlipType.Rotate270FlipNone)
                                 OriginalBitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
-                    if (mirrored)
-                        OriginalBitmap.RotateFlip(RotateFlipType.RotateNoneFlipX);
                 }
             }
             return result;
@@ -979,12 +979,23 @@ namespace DorteRio
                         else
                             currentRotation = System.Drawing.RotateFlipType.RotateNoneFlipNone;
                 // Only the preview bitmap and the resolutions rotate here; the original is rotated
-                // just while the crop is being produced.
-                PreviewImage.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
+                // just while the crop is being produced, and flipped after that. A flipped preview
+                // therefore turns the other way.
+                PreviewImage.RotateFlip(mirrored ? System.Drawing.RotateFlipType.Rotate270FlipNone : System.Drawing.RotateFlipType.Rotate90FlipNone);
                 ImageResolution.RotateRight();
                 previewResolution.RotateRight();
             }
             Invalidate();
+        }
+
+        /// <summary>
+        /// Mono's libgdiplus leaves a plain RotateNoneFlipX undone on an image that has been
+        /// drawn, so the flip is made of a turn with a flip and a turn back.
+        /// </summary>
+        private static void FlipHorizontally(Image image)
+        {
+            image.RotateFlip(RotateFlipType.Rotate90FlipX);
+            image.RotateFlip(RotateFlipType.Rotate90FlipNone);
         }
 
         public bool Mirrored
@@ -994,7 +1005,7 @@ namespace DorteRio
             {
             // The preview is flipped on every set, even when the value does not change, so setting
             // the same value twice leaves the preview flipped relative to the flag.
-            PreviewImage.RotateFlip(RotateFlipType.RotateNoneFlipX);
+            FlipHorizontally(PreviewImage);
                 mirrored = value;
             }
         }
