@@ -1514,11 +1514,12 @@ namespace DorteRio
                     }
 
                     // With a multi-file selection, every save moves on to the next picture, so a
-                    // batch is processed by saving repeatedly.
+                    // batch is processed by saving repeatedly. Coming back to the first picture
+                    // means the last one has just been saved.
                     if (bSaved && this.MultiSelection)
                     {
                         this.DoNextFile(sender, e);
-                        if (filesInCurrentDirectory != null && CurrentFileIndex == filesInCurrentDirectory.Count - 1)
+                        if (filesInCurrentDirectory != null && CurrentFileIndex == 1)
                         {
                             AddInfoMessage(Translate(ALL_SELECTED_PICTURES_HAVE_BEEN_PROCESSED), null);
                         }

@@ -1102,7 +1102,12 @@ namespace DorteRio
             {
                 bmp = GetCroppedImageRealSize();
                 if (bmp != null)
+                {
                     Clipboard.SetImage(bmp);
+                    // Mono's clipboard keeps the picture itself rather than a copy, so it is not
+                    // disposed here.
+                    bmp = null;
+                }
             }
             catch (Exception ex)
             {

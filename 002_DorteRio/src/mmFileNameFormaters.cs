@@ -33,7 +33,7 @@ namespace DorteRio
         /// </summary>
         public static string FF_as_input_filename_and_new_width = "[%" + FF_in_filename + "%]([%" + FF_out_width + "%]x[%" + FF_out_height + "%])";
         public static string FF_as_input_filename_and_new_ratio = "[%" + FF_in_filename + "%]([%" + FF_out_ratio_x + "%]x[%" + FF_out_ratio_y + "%])";
-        public static string FF_as_input_filename_and_timestamp = "[%" + FF_in_filename + "%]_[%" + FF_datetime + ";yyyymmdd%]";
+        public static string FF_as_input_filename_and_timestamp = "[%" + FF_in_filename + "%]_[%" + FF_datetime + ";yyyyMMdd%]";
         /// <summary>
         /// Differs from the width preset only by the underscore, e.g. "photo_(1200x800)".
         /// </summary>

@@ -25,32 +25,51 @@ namespace DorteRio.Tests
         }
 
         /// <summary>
-        /// Runs action; each modal window it opens is handed, in turn, to the next answer, which
-        /// is given again while that window stays open.
+        /// Runs action; each modal window it opens is handed, in turn, to the next answer, once it
+        /// has been open for a tick of the timer. A window past the answers is cancelled and fails
+        /// the test.
         /// </summary>
-        public static void Answer(Action action, params Action<Form> [] answers)
+        public static void Answer(Action action, params Action<Form>[] answers)
         {
             Queue<Action<Form>> queue = new Queue<Action<Form>>(answers);
-            Form current = null;
-            Action<Form> currentAnswer = null;
+            List<Form> seen = new List<Form>();
+            List<Form> answered = new List<Form>();
+            string unexpected = null;
+            bool answering = false;
             Timer timer = new Timer();
             timer.Interval = 300;
             timer.Tick += delegate
             {
-                if (current != null && current.Visible)
-                {
-                    currentAnswer(current);
+                if (answering)
                     return;
-                }
                 foreach (Form form in ToList(Application.OpenForms))
                 {
-                    if (form.Modal && form.Visible && form != current && queue.Count > 0)
+                    if (!form.Modal || !form.Visible || answered.Contains(form))
+                        continue;
+                    if (!seen.Contains(form))
                     {
-                        current = form;
-                        currentAnswer = queue.Dequeue();
-                        currentAnswer(form);
-                        return;
+                        seen.Add(form);
+                        continue;
                     }
+                    answered.Add(form);
+                    answering = true;
+                    try
+                    {
+                        if (queue.Count > 0)
+                        {
+                            queue.Dequeue()(form);
+                        }
+                        else
+                        {
+                            unexpected = form.Text;
+                            form.DialogResult = DialogResult.Cancel;
+                        }
+                    }
+                    finally
+                    {
+                        answering = false;
+                    }
+                    return;
                 }
             };
             timer.Start();
@@ -63,6 +82,7 @@ namespace DorteRio.Tests
                 timer.Dispose();
             }
             Assert.Empty(queue);
+            Assert.Null(unexpected);
         }
 
         private static List<Form> ToList(FormCollection forms)
@@ -144,6 +164,18 @@ namespace DorteRio.Tests
         }
 
         /// <summary>
+        /// A file dialog's file type and file name boxes, in that order.
+        /// </summary>
+        public static List<ComboBox> ComboBoxes(Form dialog)
+        {
+            List<ComboBox> comboBoxes = new List<ComboBox>();
+            foreach (Control control in AllControls(dialog))
+                if (control.GetType() == typeof(ComboBox))
+                    comboBoxes.Add((ComboBox)control);
+            return comboBoxes;
+        }
+
+        /// <summary>
         /// An answer for a file dialog: the file name typed, and the file type chosen when one is
         /// given (its index in the filter), then the dialog's own button.
         /// </summary>
@@ -151,10 +183,7 @@ namespace DorteRio.Tests
         {
             return delegate(Form dialog)
             {
-                List<ComboBox> comboBoxes = new List<ComboBox>();
-                foreach (Control control in AllControls(dialog))
-                    if (control.GetType() == typeof(ComboBox))
-                        comboBoxes.Add((ComboBox)control);
+                List<ComboBox> comboBoxes = ComboBoxes(dialog);
                 if (typeIndex >= 0)
                     comboBoxes[0].SelectedIndex = typeIndex;
                 comboBoxes[1].Text = fileName;

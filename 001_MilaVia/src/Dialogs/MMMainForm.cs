@@ -35,6 +35,7 @@ namespace MilaVia.Dialogs
         private Dictionary<ToolStripItem, OnUpdateCommand> commands = new Dictionary<ToolStripItem, OnUpdateCommand>();
 
         private int updateCount = 0;
+        private int lastCommandsUpdate = Environment.TickCount - 1000;
 
         #endregion
 
@@ -154,10 +155,14 @@ namespace MilaVia.Dialogs
 
         /// <summary>
         /// Each command is enabled and shown as its update method says; both are set before the
-        /// call, so a method that sets only one leaves the other on.
+        /// call, so a method that sets only one leaves the other on. At most one update in 500 ms:
+        /// on X11 an update that asks the clipboard brings new messages, and so another idle.
         /// </summary>
         private void OnApplicationIdle(object sender, EventArgs e)
         {
+            if (Environment.TickCount - this.lastCommandsUpdate < 500)
+                return;
+            this.lastCommandsUpdate = Environment.TickCount;
             foreach (KeyValuePair<ToolStripItem, OnUpdateCommand> command in this.commands)
             {
                 UpadateCommandStruct updateCommandStruct = new UpadateCommandStruct();
