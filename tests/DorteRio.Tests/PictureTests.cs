@@ -60,6 +60,18 @@ namespace DorteRio.Tests
                 Assert.Equal(second, form.PictureBox.LoadedImageFileName);
                 Assert.Equal(3, form.CurrentFileIndex);
             }
+
+            // A folder only builds the queue; its first picture is a key away.
+            string otherFolder = Gui.NewFolder();
+            Gui.Picture(otherFolder, "a.png", 30, 20);
+            Gui.Picture(otherFolder, "b.png", 30, 20);
+            using (DorteRioMainForm form = Gui.Start(otherFolder))
+            {
+                Assert.False(form.PictureBox.Loaded);
+                Assert.Equal("/ 2", form.RightStatusLabel.Postfix);
+                Gui.Press(form, Keys.Home);
+                Assert.Equal(Queue(otherFolder)[0], form.PictureBox.LoadedImageFileName);
+            }
         }
 
         [Fact]
@@ -124,6 +136,7 @@ namespace DorteRio.Tests
             using (DorteRioMainForm form = StartWithRatio(RatioMode.ratio_3_2, CropMethod.trunc_method, picture))
             {
                 List<RadioButton> ratioButtons = StartTests.RadioButtons(form, "ratioGroupBox");
+                Assert.Equal(Screen.AllScreens.Length > 1, ratioButtons[3].Enabled);
                 ratioButtons[1].Checked = true;
                 Assert.Equal(RatioMode.ratio_icon, form.SelectedRatioMode.RatioMode);
                 Assert.Equal(40f, form.PictureBox.DesiredResolution.x);
