@@ -31,10 +31,13 @@ namespace MilaVia.Types
 
         public void RotateRight(RotateFlipType rotationType)
         {
-            // Only these two values swap the sides; any other value leaves them unchanged.
+            // Only the quarter turns, flipped or not, swap the sides; any other value leaves them
+            // unchanged.
             if (
                 (rotationType == RotateFlipType.Rotate90FlipNone) ||
-                (rotationType == RotateFlipType.Rotate270FlipNone))
+                (rotationType == RotateFlipType.Rotate270FlipNone) ||
+                (rotationType == RotateFlipType.Rotate90FlipX) ||
+                (rotationType == RotateFlipType.Rotate90FlipY))
             {
                 float swapValue = x;
                 x = y;
