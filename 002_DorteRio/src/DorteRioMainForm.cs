@@ -62,6 +62,7 @@ namespace DorteRio
         private const string CURRENT_SETTINGS_SUCCESSFULLY_STORED = "Actual settings successfully stored";
         private const string PRESS_OK_TO_CONTINUE_AND_SAVE_THE_PICTURE = "Press [OK] to continue and save the picture";
         private const string ICON_SELECTED_NOT_SQUARE = "In order to save to icon file, desired ratio must be 1:1.";
+        private const string FILE_s_EXISTS_PRESS_OK_TO_OVERWRITE_IT = "File {0} already exists. Press [OK] to overwrite it";
         /// <summary>
         /// Two placeholders: {0} is the desired resolution and {1} is the loaded image resolution,
         /// as DoSave formats them.
@@ -697,7 +698,7 @@ namespace DorteRio
 
         /// <summary>
         /// Recomputes the crop or pad geometry after the image, ratio, crop method, rotation or
-        /// flip changes. Exceptions inside are swallowed, but layout and control state are still
+        /// flip changes. Exceptions inside go to the log, and layout and control state are still
         /// refreshed in finally.
         /// </summary>
         private void ResetSelections(Object sender, EventArgs e)
@@ -799,7 +800,7 @@ namespace DorteRio
                     PictureBox.Enabled = false;
                 }
             }
-            catch (Exception) { }
+            catch (Exception exception) { AddErrorMessage(exception.Message, null); }
             finally
             {
                 DoOnResize(sender, e);
@@ -1474,9 +1475,10 @@ namespace DorteRio
                             if (File.Exists(newFileName))
                             {
                                 // The dialog's overwrite prompt covers only the name as typed, so
-                                // an existing file under the changed extension is deleted here
-                                // without asking.
-                                File.Delete(newFileName);
+                                // an existing file under the changed extension is deleted only
+                                // once the user agrees.
+                                if (newFileName == SaveDialog.FileName || MessageBox.Show(this, String.Format(Translate(FILE_s_EXISTS_PRESS_OK_TO_OVERWRITE_IT), newFileName), Translate(PLEASE_CONFIRM_SELECTION), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
+                                    File.Delete(newFileName);
                             }
 
                             if (!File.Exists(newFileName))

@@ -23,7 +23,6 @@ namespace DorteRio
         private ToolTip _toolTip;
         private bool bResetPreviewimage = true;
         private object originalBitmapLock = 0;
-        private object prevBitmapLock = 0;
 
         private Rectangle rectLast = new Rectangle();
         private Point ptOriginal = new Point(0, 0);
@@ -95,19 +94,20 @@ namespace DorteRio
                 Rectangle source = new Rectangle(0, 0, Convert.ToInt32(OriginalBitmap.Width), Convert.ToInt32(OriginalBitmap.Height));
                 Rectangle target = new Rectangle(0, 0, Convert.ToInt32(width), Convert.ToInt32(height));
                 gr.DrawImage(OriginalBitmap, target, source, GraphicsUnit.Pixel);
+                gr.Dispose();
             }
             return result;
         }
         /// <summary>
         /// The preview is created lazily and rebuilt after the original changes, when
-        /// bResetPreviewimage is set. The lock keeps the dispose-and-rebuild step from overlapping
-        /// between threads.
+        /// bResetPreviewimage is set. The original's lock keeps the dispose-and-rebuild step from
+        /// overlapping between threads, and from reading an original that is being replaced.
         /// </summary>
         public Image PreviewImage
         {
             get
             {
-                lock (prevBitmapLock)
+                lock (originalBitmapLock)
                 {
                     if (bResetPreviewimage)
                     {
@@ -332,7 +332,10 @@ namespace DorteRio
                     rightMarigin = HorizontalMarigin;
                 }
                 if (bChanged)
+                {
                     MariginColor = marigincolor;
+                    Invalidate();
+                }
             }
             finally
             {
@@ -365,12 +368,11 @@ namespace DorteRio
         private int WorkspaceWidth { get { return Convert.ToInt32(ImageResolution.x + LeftMarigin + RightMarigin); } }
 
         /// <summary>
-        /// Dereferences _desiredResolution directly, so a desired resolution must be set before
-        /// this is read.
+        /// Reads DesiredResolution, which reports 0x0 until a desired resolution is set.
         /// </summary>
         public int MaxFromLeft
         {
-            get { return Convert.ToInt32(WorkspaceWidth - _desiredResolution.x); }
+            get { return Convert.ToInt32(WorkspaceWidth - DesiredResolution.x); }
         }
         int fromLeft = 0;
         /// <summary>
@@ -417,7 +419,7 @@ namespace DorteRio
 
         public int MaxFromTop
         {
-            get { return Convert.ToInt32(WorkspaceHeight - _desiredResolution.y); }
+            get { return Convert.ToInt32(WorkspaceHeight - DesiredResolution.y); }
         }
         int fromTop = 0;
         public int FromTop
@@ -562,6 +564,7 @@ namespace DorteRio
                     else
                         MyBrush = new SolidBrush(MariginColor);
                     gr.FillRectangle(MyBrush, recWorkspace);
+                    MyBrush.Dispose();
                 }
                 gr.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
                 gr.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
@@ -587,6 +590,7 @@ namespace DorteRio
                     }
                     gr.DrawImage(PreviewImage, recWorkspaceOriginal, 0, 0, 
                         Convert.ToInt32(previewResolution.x), Convert.ToInt32(previewResolution.y), GraphicsUnit.Pixel, ibba);
+                    ibba.Dispose();
                 }
                 else
                     gr.DrawImage(PreviewImage, recWorkspaceOriginal);
@@ -734,6 +738,7 @@ namespace DorteRio
                 {
                     Brush brush = new SolidBrush(MariginColor);
                     gr.FillRectangle(brush, 0, 0, result.Width, result.Height);
+                    brush.Dispose();
                 }
                 Rectangle targetRect ;
                 Rectangle sourceRect;
@@ -801,6 +806,7 @@ namespace DorteRio
                         else
                             if (currentRotation == System.Drawing.RotateFlipType.Rotate270FlipNone)
                                 OriginalBitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
+                    gr.Dispose();
                 }
             }
             return result;
@@ -839,7 +845,7 @@ namespace DorteRio
         /// <summary>
         /// 16x16 and 32x32 images are written as icons after being passed through a GIF encoding.
         /// Other square images are scaled to 32x32 and saved through the same path. Non-square
-        /// images are not written, yet the method still returns true.
+        /// images are not written, and the method returns false.
         /// </summary>
         private bool SaveIconToFile(Bitmap img, string fileName)
         {
@@ -852,12 +858,14 @@ namespace DorteRio
                 Bitmap imgToBmp = new Bitmap(img.Width, img.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 Graphics gr1 = Graphics.FromImage(imgToBmp);
                 gr1.DrawImage(bmp, 0, 0);
+                gr1.Dispose();
                 // The top-left pixel is set to the margin colour.
                 imgToBmp.SetPixel(0, 0, MariginColor);
                 MMIconHolder h1 = MMConverter.BitmapToIconHolder(imgToBmp);
                 h1.Save(fileName);
                 MMUtils.DisposeBitmap(ref imgToBmp);
                 MMUtils.DisposeBitmap(ref bmp);
+                stream.Dispose();
             }
             else
                 if (img.Width == img.Height)
@@ -871,7 +879,7 @@ namespace DorteRio
                     MMUtils.DisposeBitmap(ref bmp2);
                     return res;
             	}
-            return true;
+            return img.Width == img.Height;
         }
 
         private ImageFormat saveImageFormat ;
@@ -1003,9 +1011,10 @@ namespace DorteRio
             get { return mirrored; }
             set
             {
-            // The preview is flipped on every set, even when the value does not change, so setting
-            // the same value twice leaves the preview flipped relative to the flag.
-            FlipHorizontally(PreviewImage);
+            // The preview is flipped only when the value changes and there is a preview, so it
+            // stays in step with the flag.
+            if (mirrored != value && PreviewImage != null)
+                FlipHorizontally(PreviewImage);
                 mirrored = value;
             }
         }
@@ -1049,7 +1058,8 @@ namespace DorteRio
                     // The file is tried as an icon first; when that fails, the file is opened as
                     // an ordinary bitmap.
                     Icon icon = new Icon(fileName);
-                    bmp = icon.ToBitmap(); ;
+                    bmp = icon.ToBitmap();
+                    icon.Dispose();
                 }
                 catch{}
                 if (bmp == null)
@@ -1078,7 +1088,10 @@ namespace DorteRio
             {
                 bmp = GetCroppedImageRealSize();
                 if (saveImageFormat == ImageFormat.Icon)
-                    SaveIconToFile(bmp, fileName);
+                {
+                    if (!SaveIconToFile(bmp, fileName))
+                        e.Result = "Save image exception, an icon needs a square picture";
+                }
                 else
                     if (saveParameters != null)
                         bmp.Save(fileName, MMUtils.GetEncoder(saveImageFormat), saveParameters);
@@ -1231,10 +1244,10 @@ namespace DorteRio
                 {
                     errorMsg = ex.Message;
                 }
-                // An exception from the inline handler becomes the Result of the completion args,
-                // so EndUpdateCallBack reports it the same way as an e.Result message set by the
-                // handler itself.
-                RunWorkerCompletedEventArgs WorkCompletedArgs = new RunWorkerCompletedEventArgs(errorMsg, null, false);
+                // An exception from the inline handler, or else the e.Result message set by the
+                // handler itself, becomes the Result of the completion args, so EndUpdateCallBack
+                // reports both the same way.
+                RunWorkerCompletedEventArgs WorkCompletedArgs = new RunWorkerCompletedEventArgs(errorMsg != null ? errorMsg : doArgs.Result, null, false);
                 workCompleteHandler(this, WorkCompletedArgs);
             }
             return true;

@@ -490,10 +490,10 @@ namespace DorteRio
             xControl.Left = 40;
             xControl.Top = radioButtonLabel.Bottom + 5;
             xControl.Width = 50;
-            xControl.Value = Convert.ToDecimal(base.RatioX);
             xControl.Parent = parent;
             xControl.Minimum = 1;
             xControl.Maximum = 1000;
+            xControl.Value = Convert.ToDecimal(base.RatioX);
             xControl.TextAlign = HorizontalAlignment.Center;
             xControl.ValueChanged += new EventHandler(InternalStateChanged);
             parent.Controls.Add(xControl);
@@ -511,10 +511,10 @@ namespace DorteRio
             yControl.Left = xyLabel.Right + 5;
             yControl.Top = xyLabel.Top;
             yControl.Width = 50;
-            yControl.Value = Convert.ToDecimal(base.RatioY);
             yControl.Parent = parent;
             yControl.Minimum = 1;
             yControl.Maximum = 1000;
+            yControl.Value = Convert.ToDecimal(base.RatioY);
             yControl.TextAlign = HorizontalAlignment.Center;
             yControl.ValueChanged += new EventHandler(InternalStateChanged);
             parent.Controls.Add(yControl);

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -93,6 +94,12 @@ namespace DorteRio.Tests
             {
                 Gui.Answer(delegate { form.DoSave(form, EventArgs.Empty); }, Gui.Click("OK"), Gui.FileName(icon, 5, "Save"), Gui.Click("OK"));
                 Assert.False(File.Exists(icon));
+                // The picture box itself writes no icon of a frame that is not square.
+                form.PictureBox.SaveToFile(icon, ImageFormat.Icon, null);
+                while (form.PictureBox.Busy)
+                    Application.DoEvents();
+                Assert.False(form.PictureBox.bLastActionOk);
+                Assert.False(File.Exists(icon));
 
                 StartTests.RadioButtons(form, "ratioGroupBox")[1].Checked = true;
                 int typeIndex = -1;
@@ -133,6 +140,14 @@ namespace DorteRio.Tests
                 DorteRioMainForm.LastTimeUsedFormat = "bmp";
                 Gui.Answer(delegate { form.DoSave(form, EventArgs.Empty); }, Gui.Click("OK"), cancelAndNoteType);
                 Assert.Equal(0, typeIndex);
+
+                // The chosen type changes the extension; the file under that name is kept unless
+                // the user agrees.
+                string existing = Gui.Picture(folder, "existing.jpg", 40, 60);
+                Gui.Answer(delegate { form.DoSave(form, EventArgs.Empty); }, Gui.Click("OK"), Gui.FileName(Path.Combine(folder, "existing.png"), 1, "Save"), Quality(90), Gui.Click("Cancel"));
+                Assert.Contains("Error: Unable to overwrite exisiting file!", Gui.LogText(form));
+                using (Bitmap kept = new Bitmap(existing))
+                    Assert.Equal(new Size(40, 60), kept.Size);
             }
 
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\" + productName))
@@ -168,6 +183,16 @@ namespace DorteRio.Tests
                 Gui.Press(form, Keys.Control | Keys.V);
                 Assert.True(form.PictureBox.Loaded);
                 Assert.DoesNotContain("Error", Gui.LogText(form));
+            }
+
+            // Without a frame there is nothing to copy, and the log says so.
+            Settings("CustomResX", 9999);
+            Settings("CustomResY", 10000);
+            using (DorteRioMainForm form = Start(RatioMode.ratio_custom_res, CropMethod.trunc_method, picture))
+            {
+                Gui.Press(form, Keys.Control | Keys.C);
+                Assert.Contains("Error: Copy image exception", Gui.LogText(form));
+                Assert.DoesNotContain("Selection copied", Gui.LogText(form));
             }
         }
     

@@ -164,6 +164,13 @@ namespace DorteRio.Tests
                 spinBoxes[3].Value = 10000;
                 Assert.Contains("Error: Resolution 9999x10000 is not supported", Gui.LogText(form));
             }
+
+            // A ratio set before its spin boxes exist is taken by them.
+            CustomRatio customRatio = new CustomRatio(new MMImageRatios(), "Custom ratio");
+            customRatio.SetRatioX(500);
+            int itemHeight;
+            customRatio.CreateRadioButton(new GroupBox(), 10, 16, out itemHeight);
+            Assert.Equal(500f, customRatio.RatioX);
         }
 
         [Fact]
@@ -198,6 +205,17 @@ namespace DorteRio.Tests
                 Assert.Equal(second, form.PictureBox.LoadedImageFileName);
                 Assert.Equal(19, form.PictureBox.FromLeft);
             }
+
+            // A stored resolution that is too large leaves the picture without a frame.
+            MMApplication.GetSettings().SetIntValue("DorteRioMainForm", "CustomResX", 9999);
+            MMApplication.GetSettings().SetIntValue("DorteRioMainForm", "CustomResY", 10000);
+            using (DorteRioMainForm form = StartWithRatio(RatioMode.ratio_custom_res, CropMethod.trunc_method, first))
+            {
+                Assert.Contains("Error: Resolution 9999x10000 is not supported", Gui.LogText(form));
+                typeof(Control).GetMethod("OnMouseWheel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(form.PictureBox, new object[] { new MouseEventArgs(MouseButtons.None, 0, 0, 0, 120) });
+                Assert.Equal(0, form.PictureBox.FromTop);
+            }
         }
     
         /// <summary>
@@ -226,6 +244,13 @@ namespace DorteRio.Tests
             string picture = Gui.Picture(folder, "picture.png", 60, 40);
             MMApplication.GetSettings().SetIntValue("DorteRioMainForm", "CustomX", 2);
             MMApplication.GetSettings().SetIntValue("DorteRioMainForm", "CustomY", 3);
+
+            // Without a picture there is nothing to flip.
+            using (DorteRioMainForm form = Gui.Start())
+            {
+                Gui.Press(form, Keys.Alt | Keys.Space);
+                Assert.False(form.PictureBox.Loaded);
+            }
 
             using (DorteRioMainForm form = StartWithRatio(RatioMode.ratio_custom, CropMethod.trunc_method, picture))
             {
