@@ -116,7 +116,7 @@ namespace DorteRio
             this.marginColorButton.TabStop = false;
             this.toolTip.SetToolTip(this.marginColorButton, global::DorteRio.DorteRioMainForm.CLICK_HERE_TO_CHANGE_MARGIN_COLOR);
             this.marginColorButton.UseVisualStyleBackColor = false;
-            this.marginColorButton.Click += new System.EventHandler(this.Button1Click);
+            this.marginColorButton.Click += new System.EventHandler(this.MarginColorButtonClick);
             // 
             // ratioGroupBox
             // 

@@ -47,7 +47,7 @@ namespace DorteRio
         /// </summary>
         private const string SELECTED_DESIRED_RATIO_IS_INVALID = "Selected desired ratio is invalid";
         private const string ALL_SELECTED_PICTURES_HAVE_BEEN_PROCESSED = "All selected pictures have been processed";
-        private const string PREVIOUS_SETTNGS_SUCCESSFULLY_RESTORED = "Previous settings successfully restored";
+        private const string PREVIOUS_SETTINGS_SUCCESSFULLY_RESTORED = "Previous settings successfully restored";
         private const string APPLICATION_STARTED = "Application started";
 
 
@@ -157,9 +157,9 @@ namespace DorteRio
         {
             base.OnLoad(e);
             AddInfoMessage(Translate(APPLICATION_STARTED), null);
-            if (LoadSettnigs())
+            if (LoadSettings())
             {
-                AddInfoMessage(Translate(PREVIOUS_SETTNGS_SUCCESSFULLY_RESTORED), null);
+                AddInfoMessage(Translate(PREVIOUS_SETTINGS_SUCCESSFULLY_RESTORED), null);
             }
         }
 
@@ -602,7 +602,7 @@ namespace DorteRio
         /// Defaults are truncation, 3:2, 1:1 and 1x1, and the current colour. Any exception is
         /// logged and the method returns false; values applied before the failure remain.
         /// </summary>
-        private bool LoadSettnigs()
+        private bool LoadSettings()
         {
             try
             {
@@ -636,7 +636,7 @@ namespace DorteRio
         }
 
         /// <summary>
-        /// Mirror of LoadSettnigs. A null selection simply leaves its stored value as it was.
+        /// Mirror of LoadSettings. A null selection simply leaves its stored value as it was.
         /// </summary>
         private bool SaveSettings()
         {
@@ -873,12 +873,12 @@ namespace DorteRio
                     fileName = Translate(IMAGE_PASTED_FROM_CLIPBOARD);
                 }
 
-                bool bSome = false;
+                bool bShortened = false;
                 // The file name is shortened with "..." to fit the box, and the full name then
                 // goes into the tooltip.
-                this.fileNameTextBox.Text = MMUtils.FitText(fileName, fileNameTextBox.Width, fileNameTextBox.Font, "...", ref bSome);
+                this.fileNameTextBox.Text = MMUtils.FitText(fileName, fileNameTextBox.Width, fileNameTextBox.Font, "...", ref bShortened);
 
-                if (bSome)
+                if (bShortened)
                 {
                     toolTip.SetToolTip(fileNameTextBox, fileName);
                 }
@@ -1794,15 +1794,15 @@ namespace DorteRio
         /// </summary>
         protected void DoOnResize(Object sender, EventArgs e)
         {
-            int private_margin = 30;
-            int moveButtonSize = private_margin - 5;
+            int pictureMargin = 30;
+            int moveButtonSize = pictureMargin - 5;
 
             if (pictureBox != null)
             {
-                pictureBox.Left = settingsPanel.Right + private_margin;
-                pictureBox.Top = private_margin;
-                pictureBox.Width = clientPanel.Width - pictureBox.Left - private_margin;
-                pictureBox.Height = clientPanel.Height - pictureBox.Top - private_margin;
+                pictureBox.Left = settingsPanel.Right + pictureMargin;
+                pictureBox.Top = pictureMargin;
+                pictureBox.Width = clientPanel.Width - pictureBox.Left - pictureMargin;
+                pictureBox.Height = clientPanel.Height - pictureBox.Top - pictureMargin;
             }
 
             if (moveLeftButton != null && pictureBox != null)
@@ -1811,23 +1811,23 @@ namespace DorteRio
                 
                 moveLeftButton.Height = moveButtonSize;
                 moveLeftButton.Top = pictureBox.Top + (pictureBox.Height - moveButtonSize) / 2;
-                moveLeftButton.Left = pictureBox.Left - private_margin + (private_margin - moveButtonSize) / 2 + occupiedRect.X;
+                moveLeftButton.Left = pictureBox.Left - pictureMargin + (pictureMargin - moveButtonSize) / 2 + occupiedRect.X;
                 moveLeftButton.Width = moveButtonSize;
 
                 moveRightButton.Height =  moveButtonSize;
                 moveRightButton.Top =  pictureBox.Top + (pictureBox.Height - moveButtonSize) / 2;
-                moveRightButton.Left = pictureBox.Right + (private_margin - moveButtonSize)/2 - occupiedRect.X;
+                moveRightButton.Left = pictureBox.Right + (pictureMargin - moveButtonSize)/2 - occupiedRect.X;
                 moveRightButton.Width = moveButtonSize;
 
                 moveTopButton.Height = moveButtonSize;
                 moveTopButton.Width = moveButtonSize;
                 moveTopButton.Left = pictureBox.Left + (pictureBox.Width - moveButtonSize) / 2;
-                moveTopButton.Top = (private_margin - moveButtonSize)/2 + occupiedRect.Y;
+                moveTopButton.Top = (pictureMargin - moveButtonSize)/2 + occupiedRect.Y;
 
                 moveDownButton.Height = moveButtonSize;
                 moveDownButton.Width = moveButtonSize;
                 moveDownButton.Left = pictureBox.Left + (pictureBox.Width - moveButtonSize) / 2;
-                moveDownButton.Top = pictureBox.Bottom + (private_margin - moveButtonSize) / 2 - occupiedRect.Y;
+                moveDownButton.Top = pictureBox.Bottom + (pictureMargin - moveButtonSize) / 2 - occupiedRect.Y;
             }
         }
 
@@ -1839,7 +1839,7 @@ namespace DorteRio
             DoOnResize(this, e);
         }
 
-        void Button1Click(object sender, EventArgs e)
+        void MarginColorButtonClick(object sender, EventArgs e)
         {
             colorDialog.Color = MariginColor;
 

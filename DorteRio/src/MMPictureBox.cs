@@ -539,7 +539,7 @@ namespace DorteRio
                 FromLeft = FromLeft + horizontalToMove;
                 FromTop = FromTop + verticalToMove;
                 Invalidate();
-                ShowFramPositionToolTip();
+                ShowFramePositionToolTip();
                 if (OnSelectionFrameMoved != null)
                     OnSelectionFrameMoved(this, null);
             }
@@ -558,13 +558,13 @@ namespace DorteRio
                 // disabled.
                 if (TopMarigin > 0 || LeftMarigin > 0)
                 {
-                    Brush MyBrush = null;
+                    Brush brush = null;
                     if (Busy || !this.Enabled)
-                        MyBrush = new SolidBrush(Color.Gray);
+                        brush = new SolidBrush(Color.Gray);
                     else
-                        MyBrush = new SolidBrush(MariginColor);
-                    gr.FillRectangle(MyBrush, recWorkspace);
-                    MyBrush.Dispose();
+                        brush = new SolidBrush(MariginColor);
+                    gr.FillRectangle(brush, recWorkspace);
+                    brush.Dispose();
                 }
                 gr.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
                 gr.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
@@ -574,7 +574,7 @@ namespace DorteRio
                 // so it appears greyed out.
                 if (Busy || !this.Enabled)
                 {
-                    ImageAttributes ibba = new ImageAttributes();
+                    ImageAttributes imageAttributes = new ImageAttributes();
                     if (!bHaveMouse)
                     {
                         ColorMatrix myColorMatrix = new ColorMatrix(new float[][]
@@ -586,11 +586,11 @@ namespace DorteRio
                        new float[] {0, 0, 0, 0, 1, 0}, 
                        new float[] {0, 0, 0, 0, 0, 1}}
                         );
-                        ibba.SetColorMatrix(myColorMatrix);
+                        imageAttributes.SetColorMatrix(myColorMatrix);
                     }
                     gr.DrawImage(PreviewImage, recWorkspaceOriginal, 0, 0, 
-                        Convert.ToInt32(previewResolution.x), Convert.ToInt32(previewResolution.y), GraphicsUnit.Pixel, ibba);
-                    ibba.Dispose();
+                        Convert.ToInt32(previewResolution.x), Convert.ToInt32(previewResolution.y), GraphicsUnit.Pixel, imageAttributes);
+                    imageAttributes.Dispose();
                 }
                 else
                     gr.DrawImage(PreviewImage, recWorkspaceOriginal);
@@ -645,7 +645,7 @@ namespace DorteRio
             else
                 Invalidate();
         }
-        private void ShowFramPositionToolTip()
+        private void ShowFramePositionToolTip()
         {
             Point pt = new Point(Width / 2, Height / 2);
             string str = "";
@@ -715,7 +715,7 @@ namespace DorteRio
                         DrawReversibleRectangle(rectLast);
                     }
                 }
-                ShowFramPositionToolTip();
+                ShowFramePositionToolTip();
             }
         }
         #endregion
@@ -757,20 +757,20 @@ namespace DorteRio
                         // height fills the output, so the factor is OutputRes.y /
                         // ImageResolution.y. Example: an output height of 1080 from an image
                         // height of 2160 gives a factor of 0.5.
-                        float FaktorPov = 1;
+                        float scaleFactor = 1;
                         if (LeftMarigin > 0)
                         {
-                            FaktorPov = OutputRes.y;
-                            FaktorPov = FaktorPov / ImageResolution.y;
+                            scaleFactor = OutputRes.y;
+                            scaleFactor = scaleFactor / ImageResolution.y;
                         }
                         else
                         {
-                            FaktorPov = OutputRes.x;
-                            FaktorPov = FaktorPov / ImageResolution.x;
+                            scaleFactor = OutputRes.x;
+                            scaleFactor = scaleFactor / ImageResolution.x;
                         }
-                        targetRect = new Rectangle(Convert.ToInt32((LeftMarigin - FromLeft) * FaktorPov),
-                            Convert.ToInt32((TopMarigin - FromTop) * FaktorPov), Convert.ToInt32(ImageResolution.x * FaktorPov),
-                            Convert.ToInt32(ImageResolution.y * FaktorPov));
+                        targetRect = new Rectangle(Convert.ToInt32((LeftMarigin - FromLeft) * scaleFactor),
+                            Convert.ToInt32((TopMarigin - FromTop) * scaleFactor), Convert.ToInt32(ImageResolution.x * scaleFactor),
+                            Convert.ToInt32(ImageResolution.y * scaleFactor));
                     }
                     sourceRect = new Rectangle(0, 0, Convert.ToInt32(ImageResolution.x), Convert.ToInt32(ImageResolution.y));
                 }
@@ -856,13 +856,13 @@ namespace DorteRio
                 stream.Position = 0;
                 Bitmap bmp = new Bitmap(stream);
                 Bitmap imgToBmp = new Bitmap(img.Width, img.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                Graphics gr1 = Graphics.FromImage(imgToBmp);
-                gr1.DrawImage(bmp, 0, 0);
-                gr1.Dispose();
+                Graphics gr = Graphics.FromImage(imgToBmp);
+                gr.DrawImage(bmp, 0, 0);
+                gr.Dispose();
                 // The top-left pixel is set to the margin colour.
                 imgToBmp.SetPixel(0, 0, MariginColor);
-                MMIconHolder h1 = MMConverter.BitmapToIconHolder(imgToBmp);
-                h1.Save(fileName);
+                MMIconHolder iconHolder = MMConverter.BitmapToIconHolder(imgToBmp);
+                iconHolder.Save(fileName);
                 MMUtils.DisposeBitmap(ref imgToBmp);
                 MMUtils.DisposeBitmap(ref bmp);
                 stream.Dispose();
@@ -870,13 +870,13 @@ namespace DorteRio
             else
                 if (img.Width == img.Height)
                 {
-                    Bitmap bmp2 = new Bitmap(32, 32, img.PixelFormat);
-                    Graphics gr2 = Graphics.FromImage(bmp2);
-                    gr2.DrawImage(img, new Rectangle(0, 0, 32, 32), new Rectangle(0, 0, img.Width, img.Height),
+                    Bitmap iconBmp = new Bitmap(32, 32, img.PixelFormat);
+                    Graphics gr = Graphics.FromImage(iconBmp);
+                    gr.DrawImage(img, new Rectangle(0, 0, 32, 32), new Rectangle(0, 0, img.Width, img.Height),
                         GraphicsUnit.Pixel);
-                    bool res = SaveIconToFile(bmp2, fileName);
-                    gr2.Dispose();
-                    MMUtils.DisposeBitmap(ref bmp2);
+                    bool res = SaveIconToFile(iconBmp, fileName);
+                    gr.Dispose();
+                    MMUtils.DisposeBitmap(ref iconBmp);
                     return res;
             	}
             return img.Width == img.Height;
@@ -1247,8 +1247,8 @@ namespace DorteRio
                 // An exception from the inline handler, or else the e.Result message set by the
                 // handler itself, becomes the Result of the completion args, so EndUpdateCallBack
                 // reports both the same way.
-                RunWorkerCompletedEventArgs WorkCompletedArgs = new RunWorkerCompletedEventArgs(errorMsg != null ? errorMsg : doArgs.Result, null, false);
-                workCompleteHandler(this, WorkCompletedArgs);
+                RunWorkerCompletedEventArgs workCompletedArgs = new RunWorkerCompletedEventArgs(errorMsg != null ? errorMsg : doArgs.Result, null, false);
+                workCompleteHandler(this, workCompletedArgs);
             }
             return true;
         }

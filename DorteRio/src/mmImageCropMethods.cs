@@ -30,10 +30,10 @@ namespace DorteRio
         /// </summary>
         public MMImageCropMethod FindDesiredMethod(CropMethod cropMethod)
         {
-            foreach (MMImageCropMethod mecm in this)
+            foreach (MMImageCropMethod imageCropMethod in this)
             {
-                if (mecm.CropMethod == cropMethod)
-                    return mecm;
+                if (imageCropMethod.CropMethod == cropMethod)
+                    return imageCropMethod;
             }
             return null;
         }

@@ -249,21 +249,21 @@ namespace DorteRio
         /// </summary>
         public MMImageRatio FindDesiredRatio(float desiredWidth, float desiredHeight)
         {
-            foreach (MMImageRatio mie in this)
+            foreach (MMImageRatio imageRatio in this)
             {
-                MMImageRes imageRes = mie.GetDesiredImageResolution();
+                MMImageRes imageRes = imageRatio.GetDesiredImageResolution();
                 if (Convert.ToInt32(imageRes.x) == Convert.ToInt32(desiredWidth) &&
                     Convert.ToInt32(imageRes.y) == Convert.ToInt32(desiredHeight))
-                    return mie;
+                    return imageRatio;
             }
             return null;
         }
         public MMImageRatio FindDesiredRatio(RatioMode ratioMode)
         {
-            foreach (MMImageRatio mie in this)
+            foreach (MMImageRatio imageRatio in this)
             {
-                if (mie.RatioMode == ratioMode)
-                    return mie;
+                if (imageRatio.RatioMode == ratioMode)
+                    return imageRatio;
             }
             return null;
         }
@@ -371,14 +371,14 @@ namespace DorteRio
         public override void UpdateControls()
         {
             base.UpdateControls();
-            int nc = 0;
+            int screenCount = 0;
             foreach (Screen scr in Screen.AllScreens)
             {
-                nc++;
-                if (nc > 1) break;
+                screenCount++;
+                if (screenCount > 1) break;
             }
             
-            base.Enabled = nc > 1;
+            base.Enabled = screenCount > 1;
         }
         private int desktopNWD = -1;
         private int desktopNWDX = -1;
