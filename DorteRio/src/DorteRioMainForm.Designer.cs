@@ -251,8 +251,7 @@ namespace DorteRio
             // prevToolStripMenuItem
             // 
             this.prevToolStripMenuItem.Name = "prevToolStripMenuItem";
-            this.prevToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)(((System.Windows.Forms.Keys.LButton | System.Windows.Forms.Keys.Space) 
-            | System.Windows.Forms.Keys.Control)));
+            this.prevToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Prior | System.Windows.Forms.Keys.Control)));
             this.prevToolStripMenuItem.Size = new System.Drawing.Size(235, 22);
             this.prevToolStripMenuItem.Text = "Previous file";
             this.prevToolStripMenuItem.Click += new System.EventHandler(this.DoPrevFile);
@@ -260,8 +259,7 @@ namespace DorteRio
             // nextToolStripMenuItem
             // 
             this.nextToolStripMenuItem.Name = "nextToolStripMenuItem";
-            this.nextToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)(((System.Windows.Forms.Keys.RButton | System.Windows.Forms.Keys.Space) 
-            | System.Windows.Forms.Keys.Control)));
+            this.nextToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Next | System.Windows.Forms.Keys.Control)));
             this.nextToolStripMenuItem.Size = new System.Drawing.Size(235, 22);
             this.nextToolStripMenuItem.Text = "Next file";
             this.nextToolStripMenuItem.Click += new System.EventHandler(this.DoNextFile);

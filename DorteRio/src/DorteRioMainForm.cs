@@ -1598,7 +1598,7 @@ namespace DorteRio
             int selectedX = Convert.ToInt32(SelectedRatioMode.RatioX);
             int selectedY = Convert.ToInt32(SelectedRatioMode.RatioY);
 
-            MMImageRatio desktopRes = ratios.FindDesiredRatio(RatioMode.ratio_desktop_res) as MMImageRatio;
+            MMImageRatio desktopRes = ratios.FindDesiredRatio(RatioMode.ratio_desktop_res);
             if (desktopRes == null)
             {
                 return false;
@@ -1612,7 +1612,7 @@ namespace DorteRio
                 return true;
             }
 
-            desktopRes = ratios.FindDesiredRatio(RatioMode.ratio_desktop_total) as MMImageRatio;
+            desktopRes = ratios.FindDesiredRatio(RatioMode.ratio_desktop_total);
             if (desktopRes == null)
             {
                 return false;

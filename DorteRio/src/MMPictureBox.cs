@@ -91,7 +91,7 @@ namespace DorteRio
                 float height = OriginalBitmap.Height * rat;
                 result = new Bitmap(OriginalBitmap, Convert.ToInt32(width), Convert.ToInt32(height));
                 Graphics gr = Graphics.FromImage(result);
-                Rectangle source = new Rectangle(0, 0, Convert.ToInt32(OriginalBitmap.Width), Convert.ToInt32(OriginalBitmap.Height));
+                Rectangle source = new Rectangle(0, 0, OriginalBitmap.Width, OriginalBitmap.Height);
                 Rectangle target = new Rectangle(0, 0, Convert.ToInt32(width), Convert.ToInt32(height));
                 gr.DrawImage(OriginalBitmap, target, source, GraphicsUnit.Pixel);
                 gr.Dispose();
@@ -748,7 +748,7 @@ namespace DorteRio
                 {
                     if (OutputRes.x == DesiredResolution.x && OutputRes.y == DesiredResolution.y)
                     {
-                        targetRect = new Rectangle(Convert.ToInt32(LeftMarigin - FromLeft), Convert.ToInt32(TopMarigin - FromTop),
+                        targetRect = new Rectangle(LeftMarigin - FromLeft, TopMarigin - FromTop,
                             Convert.ToInt32(ImageResolution.x), Convert.ToInt32(ImageResolution.y));
                     }
                     else
@@ -778,7 +778,7 @@ namespace DorteRio
                 {
                     sourceRect = new Rectangle(FromLeft, FromTop,
                         Convert.ToInt32(DesiredResolution.x), Convert.ToInt32(DesiredResolution.y));
-                    targetRect = new Rectangle(0, 0, Convert.ToInt32(result.Width), Convert.ToInt32(result.Height));
+                    targetRect = new Rectangle(0, 0, result.Width, result.Height);
                 }
                 // The original is rotated and mirrored in place only for this draw; the finally
                 // block undoes both so OriginalBitmap stays unrotated between calls, even if the
@@ -1178,7 +1178,7 @@ namespace DorteRio
                     else
                         wallPaperPath = savePath;
                     wallPaperPath = Path.Combine(wallPaperPath, wallPaperName);
-                    MMUtils.SetAsWallpaper((Image)bmp, wallPaperPath, "1", "0");
+                    MMUtils.SetAsWallpaper(bmp, wallPaperPath, "1", "0");
                 }
             }
             catch (Exception ex)
@@ -1224,9 +1224,9 @@ namespace DorteRio
                 worker.WorkerReportsProgress = false;
                 worker.WorkerSupportsCancellation = false;
 
-                worker.DoWork += new DoWorkEventHandler(doWorkHandler.Invoke);
+                worker.DoWork += doWorkHandler;
 
-                worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(workCompleteHandler.Invoke);
+                worker.RunWorkerCompleted += workCompleteHandler;
                 worker.RunWorkerAsync(startupArgument);
             }
             else

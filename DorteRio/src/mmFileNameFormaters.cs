@@ -66,8 +66,7 @@ namespace DorteRio
             this.Add(new MMStringFormater(FF_out_height, "Output height(in pixels)", new MMStringFormater.GetFormaterValue(GetOutputHeight)));
             this.Add(new MMStringFormater(FF_out_ratio_x, "Output x ratio", new MMStringFormater.GetFormaterValue(GetOutputXratio)));
             this.Add(new MMStringFormater(FF_out_ratio_y, "Output y ratio", new MMStringFormater.GetFormaterValue(GetOutputYratio)));
-            MMStringFormater sfDateTime = new MMStringFormater(FF_datetime, "The current date and time on this computer", new MMStringFormater.GetFormaterValue(GetFormatedDateTime));
-            this.Add(sfDateTime);
+            this.Add(new MMStringFormater(FF_datetime, "The current date and time on this computer", new MMStringFormater.GetFormaterValue(GetFormatedDateTime)));
         }
 
         /// <summary>

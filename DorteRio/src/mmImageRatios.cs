@@ -331,14 +331,14 @@ namespace DorteRio
             {
                 // Integer division by the cached divisor, so the ratio follows the current screen
                 // size.
-                return (int)(ScreenSize.Width / DesktopNWD);
+                return ScreenSize.Width / DesktopNWD;
             }
         }
         public override float RatioY
         {
             get
             {
-                return (int)(ScreenSize.Height / DesktopNWD);
+                return ScreenSize.Height / DesktopNWD;
             }
         }
         public override MMImageRes GetOutputImageResolution()
@@ -407,14 +407,14 @@ namespace DorteRio
         {
             get
             {
-                return (int)(TotalScreenSize.Width / DesktopNWD);
+                return TotalScreenSize.Width / DesktopNWD;
             }
         }
         public override float RatioY
         {
             get
             {
-                return (int)(TotalScreenSize.Height / DesktopNWD);
+                return TotalScreenSize.Height / DesktopNWD;
             }
         }
         public override MMImageRes GetOutputImageResolution()

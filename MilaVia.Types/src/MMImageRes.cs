@@ -12,8 +12,7 @@ namespace MilaVia.Types
         {
             // Convert.ToInt32 rounds half to even, so 2.5 prints as 2 and 3.5 as 4. Values outside
             // the int range throw OverflowException.
-            int xi = Convert.ToInt32(x);
-            return xi.ToString() + "x" + Convert.ToInt32(y).ToString();
+            return Convert.ToInt32(x).ToString() + "x" + Convert.ToInt32(y).ToString();
         }
 
         public MMImageRes(float x, float y)
