@@ -103,6 +103,15 @@ namespace DorteRio.Tests
                 form.RightStatusLabel.Value = 4;
                 Assert.Equal(files[0], form.PictureBox.LoadedImageFileName);
             }
+
+            // Started with a relative path, the next file is still the one after it in its folder.
+            string relative = new Uri(Environment.CurrentDirectory + "/").MakeRelativeUri(new Uri(files[1])).ToString();
+            using (DorteRioMainForm form = Gui.Start(relative))
+            {
+                Gui.Press(form, Keys.Next);
+                Assert.Equal(files[2], form.PictureBox.LoadedImageFileName);
+                Assert.Equal(3, form.CurrentFileIndex);
+            }
         }
 
         [Fact]

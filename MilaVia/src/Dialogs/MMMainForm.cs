@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -353,7 +354,7 @@ namespace MilaVia.Dialogs
         }
 
         /// <summary>
-        /// Called with the program's arguments once the form is shown.
+        /// Called with the program's arguments, as full paths, once the form is shown.
         /// </summary>
         public virtual void DoOnCmdLineArgs(string[] args)
         {
@@ -385,7 +386,7 @@ namespace MilaVia.Dialogs
             string[] args = MMApplication.commandLineArgs;
             MMApplication.commandLineArgs = null;
             if (args != null && args.Length > 0)
-                DoOnCmdLineArgs(args);
+                DoOnCmdLineArgs(Array.ConvertAll(args, Path.GetFullPath));
         }
 
         private void AcceptDroppedFiles(Control control)
